@@ -114,7 +114,6 @@ namespace UnityEngine
 
         public Transform parent
         {
-            get => mParent;
             set
             {
                 mParent?.mChildren.Remove(this);
