@@ -199,7 +199,7 @@ public class TrackManager : MonoBehaviour
     public void spawnNewItemOnLane(int lane, GameObject laneObject, float tweenTime)
     {
         // Obstacles start at the lane's far point and are tweened toward the near one.
-        GameObject itemSpawned = Instantiate(laneObject, laneStartPoints[lane].transform.position, new Quaternion(0, 0, 0, 0)) as GameObject;
+        GameObject itemSpawned = Instantiate(laneObject, laneStartPoints[lane].transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;
         // They go under the obstacles child of the shaker, so they shake with the track and
         // HealthTimeManager can find them to fade them.
         itemSpawned.transform.parent = shaker.transform.FindChild("obstacles").transform;
