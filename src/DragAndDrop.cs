@@ -13,11 +13,11 @@ public class DragAndDrop : MonoBehaviour
 		//when the mouse cursor is clicked on this object ...
 		//get the current position of the 3D-world coordinate point 
 		//->work in the screen spcae...
-		Vector3 screenPos = Camera.main.ScreenToWorldPoint(new Vector3(
+		Vector3 worldPoint = Camera.main.ScreenToWorldPoint(new Vector3(
 			Input.mousePosition.x, Input.mousePosition.y, 0f));
 
 		//calculate the offset between the mouse position and the object position
-		mOffset = gameObject.transform.position - screenPos;
+		mOffset = gameObject.transform.position - worldPoint;
 	}
 	private void OnMouseDrag()
 	{
