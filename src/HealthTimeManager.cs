@@ -56,7 +56,7 @@ public class HealthTimeManager : MonoBehaviour
         else if (playerHealth == 1)
 			healthbarEmptyFill.localScale = new Vector3(0.97f, 1, 1);
 		else
-        healthbarEmptyFill.localScale = new Vector3(1 - (float)playerHealth / (float)playerStartingHealth, 1, 1);
+        healthbarEmptyFill.localScale = new Vector3(1 - (float)playerHealth / playerStartingHealth, 1, 1);
         timertext.GetComponent<Text>().text = Mathf.Floor(elapsedTime).ToString();
     }
 
